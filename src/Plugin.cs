@@ -198,15 +198,15 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT
 
 
         /// <summary>
-        /// Selects positive results of one cycle and schema that are unlocked or whose lock has
+        /// Selects unpaid positive results of one cycle and schema that are unlocked or whose lock has
         /// lapsed, and locks them for five minutes so a parallel run skips them.
         /// </summary>
         private async Task<List<EvaluationResult>> GetCalculatedItemsReadyForPayout(long? cycleTransactionId, long? schemaId, int? instantCommissionRequest)
         {
             try
             {
-                //Find unlocked calculated items with a positive amount
-                var evaluationResults = await unitOfWork.EvaluationResults.ListAllAsync(p => p.Amount > 0 &&
+                //Find unlocked, unpaid calculated items with a positive amount
+                var evaluationResults = await unitOfWork.EvaluationResults.ListAllAsync(p => p.Amount > 0 && !p.IsPaymentTransfered &&
                                                                                              p.CycleTransactionID == cycleTransactionId && p.SchemaID == schemaId &&
                                                                                           (!p.IsLocked || (p.LockExpiration != null && p.LockExpiration < DateTime.Now)));
 
@@ -229,9 +229,8 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT
             }
             catch (Exception)
             {
-                // Any query or save error yields an empty list, so the cycle is silently skipped
-                // and the caller still reports success.
-                return new List<EvaluationResult>();
+                // A query or save error reaches the caller, which reports the run as failed.
+                throw;
             }
 
 

@@ -58,7 +58,7 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT.Tests
         }
 
         [Fact]
-        public async Task PaysOnlyPositiveResultsThatAreUnlockedOrWhoseLockHasLapsed()
+        public async Task PaysOnlyUnpaidPositiveResultsThatAreUnlockedOrWhoseLockHasLapsed()
         {
             var locked = Result("D1", CalculationItemStatusConstant.Approved, 100);
             locked.IsLocked = true;
@@ -68,14 +68,22 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT.Tests
             var lapsed = Result("D1", CalculationItemStatusConstant.Approved, 100);
             lapsed.IsLocked = true;
             lapsed.LockExpiration = DateTime.Now.AddMinutes(-1);
+            var paidWithLapsedLock = Result("D1", CalculationItemStatusConstant.Approved, 100);
+            paidWithLapsedLock.IsPaymentTransfered = true;
+            paidWithLapsedLock.IsLocked = true;
+            paidWithLapsedLock.LockExpiration = DateTime.Now.AddMinutes(-1);
+            paidWithLapsedLock.PayoutTransaction = new PayoutTransaction { DealerCode = "D1", Amount = 100, CycleTransactionID = 100, SchemaID = 7 };
             Seed(locked, lockedWithoutExpiration, lapsed,
                 Result("D1", CalculationItemStatusConstant.Approved, 0),
-                Result("D1", CalculationItemStatusConstant.Approved, -5));
+                Result("D1", CalculationItemStatusConstant.Approved, -5),
+                paidWithLapsedLock);
 
             await Run(Program.CreateDataBag(CycleJson));
 
-            Assert.Equal(new[] { false, false, true, false, false },
-                StoredResults().Select(result => result.PayoutTransaction != null));
+            var results = StoredResults();
+            Assert.Equal(new[] { false, false, true, false, false, true },
+                results.Select(result => result.PayoutTransaction != null));
+            Assert.Equal(paidWithLapsedLock.PayoutTransaction.ID, results[5].PayoutTransaction.ID);
         }
 
         [Theory]
@@ -94,7 +102,7 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT.Tests
         }
 
         [Fact]
-        public async Task BadInputFailsWithTheExceptionMessage()
+        public async Task BadInputOrDatabaseErrorFailsWithTheExceptionMessage()
         {
             var missingKey = new DataBag<object>();
             missingKey[Constant.Previous_Plugin_Input] = new Dictionary<string, string>();
@@ -107,6 +115,14 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT.Tests
             Assert.Equal(Constant.Plugin_Process_Status_Faild, malformedData[Constant.Plugin_Process_Status]);
             Assert.Equal(Assert.ThrowsAny<JsonException>(() => JsonConvert.DeserializeObject<PayoutDataFetchDto>(malformed)).Message,
                 malformedData[Constant.Plugin_Process_Status_Faild_Reason]);
+
+            using (var context = new PayoutDbContext(databasePath))
+            {
+                context.Database.ExecuteSqlRaw("DROP TABLE EvaluationResults");
+            }
+            var databaseErrorData = await Run(Program.CreateDataBag(CycleJson));
+            Assert.Equal(Constant.Plugin_Process_Status_Faild, databaseErrorData[Constant.Plugin_Process_Status]);
+            Assert.Contains("no such table: EvaluationResults", databaseErrorData[Constant.Plugin_Process_Status_Faild_Reason]);
         }
 
         private static EvaluationResult Result(string dealer, CalculationItemStatusConstant status, double amount, long cycleTransactionId = 100)
