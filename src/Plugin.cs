@@ -42,9 +42,7 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT
             {
                 // The previous step's output arrives as a JSON string under the data-fetch key; a
                 // missing key or malformed JSON throws and lands in the catch as a failed status.
-                PayoutDataFetchDto payoutDataFetch = (PayoutDataFetchDto)JsonConvert.DeserializeObject<PayoutDataFetchDto>(adapterDataBag[Constant.Previous_Plugin_Input][Constant.Plugin_Process_Key_PayoutDataFetch]);
-
-                DateTime stDate = DateTime.Now;
+                PayoutDataFetchDto payoutDataFetch = JsonConvert.DeserializeObject<PayoutDataFetchDto>(adapterDataBag[Constant.Previous_Plugin_Input][Constant.Plugin_Process_Key_PayoutDataFetch]);
 
                 if (payoutDataFetch != null)
                 {
@@ -72,8 +70,6 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT
                         result.ResultBag.ContextData.Add(Constant.Plugin_Process_Status, Constant.Plugin_Process_Status_MarkAsComplete);
                         result.ResultBag.ContextData.Add(Constant.Plugin_Process_Status_Faild_Reason, "Empty Payout Data Fetch");
                     }
-
-                    TimeSpan RDate = DateTime.Now - stDate;
                 }
                 else
                 {
@@ -100,8 +96,6 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT
         /// </summary>
         private async Task InsertPayoutTransactionsPerCycle(long cycleTransactionId, long schemaId)
         {
-            List<EvaluationResult> evaluationResults = new List<EvaluationResult>();
-            List<PayoutTransaction> payoutTransactions = new List<PayoutTransaction>();
             DateTime currentDate = DateTime.Now;
 
             int approvedStatus = (int)CalculationItemStatusConstant.Approved;
@@ -109,7 +103,7 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT
 
             // Passing null here matters only to the signature; the lookup does not filter on the
             // third argument.
-            evaluationResults = await GetCalculatedItemsReadyForPayout(cycleTransactionId, schemaId,null);
+            List<EvaluationResult> evaluationResults = await GetCalculatedItemsReadyForPayout(cycleTransactionId, schemaId,null);
 
 
            var  groupedByDealer = new EvaluationResultView(evaluationResults);
@@ -122,7 +116,7 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT
 
                 // The schema is looked up once per dealer group and its value is not used
                 // afterward.
-                var schema = await unitOfWork.Schemas.GetSchemaIncludeSchemaHandlerType(schemaId);
+                await unitOfWork.Schemas.GetSchemaIncludeSchemaHandlerType(schemaId);
 
                 //Pending Payments
                 if (pendingPayments.Count() > 0)
@@ -143,7 +137,7 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT
 
                         // Gross and net amounts are both the result amount, e.g. 250.0 gives
                         // GrossAmount 250.0 and Amount 250.0; no deduction is applied here.
-                        evaluationResultItem.PayoutTransaction = new Domain.OT.PayoutTransaction()
+                        evaluationResultItem.PayoutTransaction = new PayoutTransaction()
                         {
                             DealerCode = dealer.dealerCode,
                             GrossAmount = item.Amount,
@@ -176,7 +170,7 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT
                         evaluationResultItem.IsPaymentTransfered = true;
                         evaluationResultItem.UpdateDate = currentDate;
 
-                        evaluationResultItem.PayoutTransaction = new Domain.OT.PayoutTransaction()
+                        evaluationResultItem.PayoutTransaction = new PayoutTransaction()
                         {
                             DealerCode = dealer.dealerCode,
                             GrossAmount = item.Amount,
@@ -216,8 +210,7 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT
                     result.IsLocked = true;
                     // A lock taken at 10:00 lapses at 10:05; if payout writing runs longer,
                     // another run may pick the same rows again.
-                    DateTime expirationDate = DateTime.Now.AddMinutes(5);
-                    result.LockExpiration = expirationDate;
+                    result.LockExpiration = DateTime.Now.AddMinutes(5);
                     await unitOfWork.EvaluationResults.UpdateAsync(result);
                 }
 
