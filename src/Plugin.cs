@@ -22,9 +22,8 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT
     {
 
         private readonly IUnitOfWork unitOfWork;
-        private int _pluginID;
 
-        public int PluginID { get => _pluginID; set => _pluginID = value; }
+        public int PluginID { get; set; }
 
         public ILogger Logger { get; }
 
@@ -197,34 +196,26 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT
         /// </summary>
         private async Task<List<EvaluationResult>> GetCalculatedItemsReadyForPayout(long? cycleTransactionId, long? schemaId, int? instantCommissionRequest)
         {
-            try
+            //Find unlocked, unpaid calculated items with a positive amount
+            var evaluationResults = await unitOfWork.EvaluationResults.ListAllAsync(p => p.Amount > 0 && !p.IsPaymentTransfered &&
+                                                                                         p.CycleTransactionID == cycleTransactionId && p.SchemaID == schemaId &&
+                                                                                      (!p.IsLocked || (p.LockExpiration != null && p.LockExpiration < DateTime.Now)));
+
+            //Go for lock it 
+            foreach (var result in evaluationResults)
             {
-                //Find unlocked, unpaid calculated items with a positive amount
-                var evaluationResults = await unitOfWork.EvaluationResults.ListAllAsync(p => p.Amount > 0 && !p.IsPaymentTransfered &&
-                                                                                             p.CycleTransactionID == cycleTransactionId && p.SchemaID == schemaId &&
-                                                                                          (!p.IsLocked || (p.LockExpiration != null && p.LockExpiration < DateTime.Now)));
-
-                //Go for lock it 
-                foreach (var result in evaluationResults)
-                {
-                    result.IsLocked = true;
-                    // A lock taken at 10:00 lapses at 10:05; if payout writing runs longer,
-                    // another run may pick the same rows again.
-                    result.LockExpiration = DateTime.Now.AddMinutes(5);
-                    await unitOfWork.EvaluationResults.UpdateAsync(result);
-                }
-
-
-
-                // All locks are saved in one commit before any payout is written.
-                await unitOfWork.CompleteAsync();
-                return new List<EvaluationResult>(evaluationResults);
+                result.IsLocked = true;
+                // A lock taken at 10:00 lapses at 10:05; if payout writing runs longer,
+                // another run may pick the same rows again.
+                result.LockExpiration = DateTime.Now.AddMinutes(5);
+                await unitOfWork.EvaluationResults.UpdateAsync(result);
             }
-            catch (Exception)
-            {
-                // A query or save error reaches the caller, which reports the run as failed.
-                throw;
-            }
+
+
+
+            // All locks are saved in one commit before any payout is written.
+            await unitOfWork.CompleteAsync();
+            return new List<EvaluationResult>(evaluationResults);
 
 
         }
