@@ -15,7 +15,6 @@ namespace EVBERO.CommissionEngine.Plugins.PayoutManager.InsertPayout.OT.Dtos
         private readonly bool _GroupPayoutByDealer = true;
         public EvaluationResultView(List<EvaluationResult> evaluationResults)
         {
-            _GroupPayoutByDealer = true;
             Items = new List<EvaluationResultViewItem>();
 
             //Group by dealer code and schema
